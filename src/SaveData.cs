@@ -5,7 +5,7 @@ using UnityEngine;
 public class SaveData : MonoBehaviour
 {
     List<string> counts = new List<string>();
-    List<int> ints = new List<int>();
+    public List<int> ints = new List<int>();
 
     public string filename;
 

@@ -59,6 +59,7 @@ public class Scores : MonoBehaviour
         if (MaxPoints >= Points)
         {
             saveData.filename = "Records";
+            saveData.ints.Add(Points);
             saveData.SaveJsonCapable();
             tMP.text = "0";
             if (Points <= MaxPoints)
