@@ -77,10 +77,13 @@ static bool Run(string[] words)
             MethodInfo method = script.GetType().GetMethod(words[2]);
             if (method != null && method.GetParameters().Length == words.Length - 3)
             {
-                object[] args = method.GetParameters().Select(p => Convert.ChangeType(words[3], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
                 try
                 {
-                    method.Invoke(script, args);
+                    method.Invoke(script, method.GetParameters().Select(p => Convert.ChangeType(words[3], p.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+                }
+                catch (FormatException)
+                {
+                    return false;
                 }
                 catch (TargetInvocationException e)
                 {

@@ -132,7 +132,6 @@ namespace UnityEngine
         public Collider collider;
         public Vector3 relativeVelocity;
         public ContactPoint[] contacts;
-        public GameObject gameObject => collider.gameObject;
     }
 
     public struct RaycastHit

@@ -195,7 +195,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, A, D, E, F, G, S, W, Z, Space, Escape, LeftAlt, UpArrow, DownArrow, LeftArrow, RightArrow, Mouse0, Mouse1, Mouse2
+        None, A, D, E, F, G, S, W, Z, Space, Escape, LeftAlt, UpArrow, DownArrow, LeftArrow, RightArrow, Mouse0, Mouse1
     }
 
     public static class Input
@@ -243,7 +243,7 @@ namespace UnityEngine
 
     public enum CursorLockMode
     {
-        None, Locked, Confined
+        None, Locked
     }
 
     public static class Cursor
