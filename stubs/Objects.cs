@@ -36,20 +36,18 @@ namespace UnityEngine
             }
         }
 
-        public static T Instantiate<T>(T original, Transform parent = null) where T : Object => Clone(original, parent);
+        public static T Instantiate<T>(T original, Transform parent = null) where T : Object => Clone(original, parent, null);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T clone = Clone(original, null);
-            Transform t = clone is GameObject g ? g.transform : (clone as Component).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return clone;
-        }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
+            Clone(original, null, t =>
+            {
+                t.position = position;
+                t.rotation = rotation;
+            });
 
         // Clones the object's whole hierarchy: serialized fields are copied, and references inside the
         // hierarchy point at the clone's own parts.
-        private static T Clone<T>(T original, Transform parent) where T : Object
+        private static T Clone<T>(T original, Transform parent, Action<Transform> place) where T : Object
         {
             GameObject source = original is GameObject g ? g : (original as Component).gameObject;
             var map = new Dictionary<Object, Object>();
@@ -68,6 +66,7 @@ namespace UnityEngine
                     }
                 }
             }
+            place?.Invoke(root.transform);
             PlayerLoop.Awaken(root);
             return (T)map[original];
         }
