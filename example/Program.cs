@@ -58,7 +58,7 @@ static bool Run(string[] words)
         }
         return true;
     }
-    GameObject target = words.Length > 1 ? Find(words[1]) : null;
+    GameObject target = words.Length > 1 ? Scenes.Find(words[1]) : null;
     if (words[0] == "show" && words.Length == 2 && target)
     {
         Transform t = target.transform;
@@ -95,9 +95,6 @@ static bool Run(string[] words)
     }
     return false;
 }
-
-static GameObject Find(string name) => SceneManager.GetActiveScene().GetRootGameObjects()
-    .SelectMany(root => root.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
 
 static string Fields(object target)
 {

@@ -1,9 +1,11 @@
+using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.Rendering;
 using UnityEngine.Rendering.Universal;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -24,6 +26,10 @@ public static class Scenes
         PlayerLoop.RegisterScene(0, BuildMenu);
         PlayerLoop.RegisterScene(1, BuildGame);
     }
+
+    // Any object of the running scene by name, inactive ones included.
+    public static GameObject Find(string name) => SceneManager.GetActiveScene().GetRootGameObjects()
+        .SelectMany(root => root.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
 
     private static Resolution Mode(int width, int height) => new Resolution { width = width, height = height };
 

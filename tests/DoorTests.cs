@@ -6,13 +6,7 @@ public class DoorTests : Play
     private static Transform Pivot => Find("DoorPivot").transform;
     private static GameObject Lock => Find("Lock");
 
-    private static void HitDoor(float speed, int times)
-    {
-        for (int i = 0; i < times; i++)
-        {
-            Launch("Crate", new Vector3(0, 1, 2.15f), new Vector3(0, 0, speed), 30);
-        }
-    }
+    private static void HitDoor(float speed, int times) => Launch("Crate", new Vector3(0, 1, 2.15f), new Vector3(0, 0, speed), times);
 
     [Fact]
     public void TheFittingKeyThrownAtTheDoorUnlocksItAndEOpensAndClosesIt()

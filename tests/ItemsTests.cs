@@ -4,20 +4,12 @@ using Xunit;
 
 public class ItemsTests : Play
 {
-    private static void Hit(Vector3 from, Vector3 velocity, int times)
-    {
-        for (int i = 0; i < times; i++)
-        {
-            Launch("Crate", from, velocity, 30);
-        }
-    }
-
     [Fact]
     public void HardHitsBringThePictureOffTheWall()
     {
-        Hit(new Vector3(1.2f, 1.7f, 2f), new Vector3(0, 0, 5f), 2);
+        Launch("Crate", new Vector3(1.2f, 1.7f, 2f), new Vector3(0, 0, 5f), 2);
         Assert.NotNull(Find("Picture").transform.parent);
-        Hit(new Vector3(1.2f, 1.7f, 2f), new Vector3(0, 0, 5f), 1);
+        Launch("Crate", new Vector3(1.2f, 1.7f, 2f), new Vector3(0, 0, 5f), 1);
         Assert.Null(Find("Picture").transform.parent);
         Frames(30);
         Assert.True(Find("Picture").transform.position.y < 1f);
@@ -26,14 +18,14 @@ public class ItemsTests : Play
     [Fact]
     public void SlowHitsLeaveThePicture()
     {
-        Hit(new Vector3(1.2f, 1.7f, 2.05f), new Vector3(0, 0, 1.5f), 4);
+        Launch("Crate", new Vector3(1.2f, 1.7f, 2.05f), new Vector3(0, 0, 1.5f), 4);
         Assert.NotNull(Find("Picture").transform.parent);
     }
 
     [Fact]
     public void TheCoolerLosesItsPartAsAFallingBody()
     {
-        Hit(new Vector3(-2.5f, 0.5f, 1.8f), new Vector3(5f, 0, 0), 3);
+        Launch("Crate", new Vector3(-2.5f, 0.5f, 1.8f), new Vector3(5f, 0, 0), 3);
         GameObject bottle = Find("CoolerBottle");
         Assert.Null(bottle.transform.parent);
         Assert.Equal(5f, bottle.GetComponent<Rigidbody>().mass);

@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -33,21 +32,23 @@ public abstract class Play
     // Turns the view by degrees in one frame: right and down are positive, at the scene's look speed 2.
     protected static void Look(float yaw, float pitch, params KeyCode[] keys) => Frames(1, new Vector2(yaw / 2f, -pitch / 2f), keys);
 
-    protected static GameObject Find(string name) => SceneManager.GetActiveScene().GetRootGameObjects()
-        .SelectMany(root => root.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject).FirstOrDefault(g => g.name == name);
+    protected static GameObject Find(string name) => Scenes.Find(name);
 
     protected static T Get<T>(string name) => Find(name).GetComponent<T>();
 
     protected static T Field<T>(object target, string name) =>
         (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
 
-    // Sends a body at a target as if it had been thrown there.
-    protected static void Launch(string body, Vector3 from, Vector3 velocity, int frames = 15)
+    // Sends a body at a target as if it had been thrown there, and lets it land.
+    protected static void Launch(string body, Vector3 from, Vector3 velocity, int times = 1)
     {
-        var rb = Get<Rigidbody>(body);
-        rb.position = from;
-        rb.linearVelocity = velocity;
-        Frames(frames);
+        for (int i = 0; i < times; i++)
+        {
+            var rb = Get<Rigidbody>(body);
+            rb.position = from;
+            rb.linearVelocity = velocity;
+            Frames(30);
+        }
     }
 
     protected static void GrabCrate()
