@@ -189,9 +189,6 @@ namespace UnityEngine
             triggers.Clear();
         }
 
-        private static List<T> Active<T>() where T : Component =>
-            PlayerLoop.objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).Where(c => !(c is Collider k) || k.enabled).ToList();
-
         private static bool Overlap(Vector3 min, Vector3 max, Vector3 otherMin, Vector3 otherMax)
         {
             const float skin = 1e-4f;
@@ -218,7 +215,7 @@ namespace UnityEngine
         {
             hit = default;
             direction = direction.normalized;
-            foreach (Collider c in Active<Collider>())
+            foreach (Collider c in PlayerLoop.Active<Collider>())
             {
                 if ((!hitTriggers && c.isTrigger) || ((1 << c.gameObject.layer) & layerMask) == 0)
                 {
@@ -257,7 +254,7 @@ namespace UnityEngine
                 return 0f;
             }
             self.Bounds(out Vector3 min, out Vector3 max);
-            foreach (Collider other in Active<Collider>())
+            foreach (Collider other in PlayerLoop.Active<Collider>())
             {
                 if (other.isTrigger || other.gameObject == self.gameObject || ignoredLayers.Contains((self.gameObject.layer, other.gameObject.layer)))
                 {
@@ -279,7 +276,7 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             var touching = new HashSet<(Collider, Collider)>();
-            foreach (Rigidbody body in Active<Rigidbody>())
+            foreach (Rigidbody body in PlayerLoop.Active<Rigidbody>())
             {
                 if (body.isKinematic)
                 {
@@ -323,7 +320,7 @@ namespace UnityEngine
             }
             contacts = touching;
             Triggers();
-            foreach (ParticleSystem system in Active<ParticleSystem>())
+            foreach (ParticleSystem system in PlayerLoop.Active<ParticleSystem>())
             {
                 system.events.Clear();
                 if (system.isPlaying && Cast(system.transform.position, system.transform.forward, out RaycastHit hit, ParticleSystem.Reach, -1, false))
@@ -355,7 +352,7 @@ namespace UnityEngine
         private static void Triggers()
         {
             var now = new HashSet<(Collider, Collider)>();
-            List<Collider> all = Active<Collider>();
+            List<Collider> all = PlayerLoop.Active<Collider>();
             foreach (Collider a in all)
             {
                 foreach (Collider b in all.Where(b => b.id > a.id && (a.isTrigger || b.isTrigger)))

@@ -57,7 +57,7 @@ namespace UnityEngine
         {
             frame++;
             Input.Next(held, mouse, scroll);
-            foreach (MonoBehaviour b in Behaviours().Where(b => !b.started))
+            foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => !b.started))
             {
                 b.started = true;
                 if (Send(b, "Start") is IEnumerator routine)
@@ -72,14 +72,14 @@ namespace UnityEngine
             while (fixedClock >= Time.fixedDeltaTime - 1e-6)
             {
                 fixedClock -= Time.fixedDeltaTime;
-                foreach (MonoBehaviour b in Behaviours().Where(b => b.started))
+                foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => b.started))
                 {
                     Send(b, "FixedUpdate");
                 }
                 Physics.Step(Time.fixedDeltaTime);
             }
             Time.deltaTime = delta;
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.started))
+            foreach (MonoBehaviour b in Active<MonoBehaviour>().Where(b => b.started))
             {
                 Send(b, "Update");
             }
@@ -97,8 +97,10 @@ namespace UnityEngine
             doomed.Clear();
         }
 
-        private static IEnumerable<MonoBehaviour> Behaviours() =>
-            objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).Where(b => b.enabled && !b.destroyed).ToList();
+        // The enabled components of the scene's active objects.
+        internal static List<T> Active<T>() where T : Component =>
+            objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<T>())
+                .Where(c => !c.destroyed && !(c is Behaviour b && !b.enabled) && !(c is Collider k && !k.enabled)).ToList();
 
         internal static void Awaken(GameObject o)
         {
