@@ -174,6 +174,7 @@ public class GrabLowWeightItems : MonoBehaviour
             if (Vector3.Distance(Holdpoint.position, rb.position) > MaxHoldDistance)
             {
                 Release();
+                return;
             }
             if (RotationManually)
             {

@@ -41,7 +41,10 @@ public class ItemsStats : MonoBehaviour
             {
                 // For "Cooler" the separate Object gets a new Rigidbody with RigidbodyMass and is
                 // unparented, not this object.
-                Object.AddComponent<Rigidbody>().mass = RigidbodyMass;
+                if (!Object.GetComponent<Rigidbody>())
+                {
+                    Object.AddComponent<Rigidbody>().mass = RigidbodyMass;
+                }
                 Object.transform.SetParent(null);
             }
         }

@@ -142,6 +142,11 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
+            // As in Unity, a second Rigidbody is refused.
+            if (typeof(T) == typeof(Rigidbody) && GetComponent<Rigidbody>() != null)
+            {
+                return null;
+            }
             var c = (T)Add(typeof(T));
             PlayerLoop.Awaken(this);
             return c;

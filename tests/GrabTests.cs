@@ -20,6 +20,19 @@ public class GrabTests : Play
     }
 
     [Fact]
+    public void ABodyPulledPastTheMaxHoldDistanceIsLetGo()
+    {
+        GrabCrate();
+        string log = Logged(() =>
+        {
+            Look(180f, 0f, KeyCode.E);
+            Frames(1, KeyCode.E);
+        });
+        Assert.True(Crate.useGravity);
+        Assert.DoesNotContain("Exception", log);
+    }
+
+    [Fact]
     public void ScrollMovesTheHoldPointWithinItsLimits()
     {
         GrabCrate();

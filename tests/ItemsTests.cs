@@ -31,6 +31,7 @@ public class ItemsTests : Play
         Assert.Equal(5f, bottle.GetComponent<Rigidbody>().mass);
         Frames(30);
         Assert.Equal(0.15f, bottle.transform.position.y, 2);
+        Assert.DoesNotContain("Exception", Logged(() => Launch("Crate", new Vector3(-2.5f, 0.5f, 1.8f), new Vector3(5f, 0, 0))));
     }
 
     [Fact]

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -49,6 +51,23 @@ public abstract class Play
             rb.linearVelocity = velocity;
             Frames(30);
         }
+    }
+
+    // What the frames print: the stand-in logs a script's exception there, as Unity's console would.
+    protected static string Logged(Action play)
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            play();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
     }
 
     protected static void GrabCrate()
