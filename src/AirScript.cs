@@ -32,10 +32,10 @@ public class AirScript : MonoBehaviour
     {
         DefaultPos = transform.localPosition;
         currentPlayerAir = maxPlayerAir;
-        // DestroyGameojb refills the air on death, so death fires once for each time air reaches
+        // RefillAir fills the air again on death, so death fires once for each time air reaches
         // zero.
-        OnDestroyed += DestroyGameojb;
-        OnAirChange += AirStatusText;
+        OnDestroyed += RefillAir;
+        OnAirChange += AirStatusBar;
         OnChangeSpeed += ChangeSpeed;
         // Replaces the serialized Vignette and blur with the ones from the volume profile.
         volume.profile.TryGet<Vignette>(out Vignette);
@@ -44,7 +44,7 @@ public class AirScript : MonoBehaviour
         OnAirLose += ChangePanel;
         OnDestroyed += offPanel;
         OnFullAir += ChangeDeath;
-        OnFullAir += AirStatusText;
+        OnFullAir += AirStatusBar;
     }
     public void AirWasting()
     {
@@ -78,7 +78,7 @@ public class AirScript : MonoBehaviour
         Losingair();
         FullHealth();
     }
-    private void DestroyGameojb()
+    private void RefillAir()
     {
         currentPlayerAir = maxPlayerAir;
     }
@@ -91,7 +91,7 @@ public class AirScript : MonoBehaviour
             OnAirChange?.Invoke(currentPlayerAir);
         }
     }
-    private void AirStatusText(float currentPlayerAir)
+    private void AirStatusBar(float currentPlayerAir)
     {
         Bar.fillAmount = currentPlayerAir / maxPlayerAir;
     }
