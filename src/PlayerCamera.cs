@@ -9,7 +9,7 @@ public class PlayerCamera : MonoBehaviour
     [Header("Link")]
     [SerializeField] private Transform cam;
     [SerializeField] private UnityEngine.Camera cams;
-    public Transform camer => cam;
+    public Transform CameraTransform => cam;
     public UnityEngine.Camera Camera => cams;
 
     [Header("Mouse")]
