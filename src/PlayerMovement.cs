@@ -58,13 +58,13 @@ public class PlayerMovement : MonoBehaviour
 
     private void Update()
     {
-        IsMove();
+        HandleMovement();
         HandleSound();
     }
 
     public event System.Action<float> onMove;
 
-    private void IsMove()
+    private void HandleMovement()
     {
         bool isGrounded = controller.isGrounded;
         
@@ -84,9 +84,7 @@ public class PlayerMovement : MonoBehaviour
             // velocity this frame.
             Jumping();
 
-            float walk = WalkSpeed;
-
-            CurrentSpeed = walk;
+            CurrentSpeed = WalkSpeed;
 
             // Direction and speed only update on the ground, so in the air the last move vector
             // carries on.
@@ -123,32 +121,28 @@ public class PlayerMovement : MonoBehaviour
     {
         if (controller.isGrounded && isMoving)
         {
-            int clipIndex = Random.Range(0, Metal.Length);
-
-            int clipWood = Random.Range(0, Wooden.Length);
-
             // A 1.5-unit ray down from the body origin picks the surface. Untagged or other
             // surfaces fall back to metal clips.
             if (Physics.Raycast(transform.position, Vector3.down, out var hit, 1.5f))
             {
-                AudioClip clips = null;
+                AudioClip clip = null;
 
                 switch (hit.collider.tag)
                 {
                     case "Metal":
-                        clips = GetRandomClip(Metal);
+                        clip = GetRandomClip(Metal);
                         break;
                     case "Wooden":
-                        clips = GetRandomClip(Wooden);
+                        clip = GetRandomClip(Wooden);
                         break;
                     default:
-                        clips = GetRandomClip(Metal);
+                        clip = GetRandomClip(Metal);
                         break;
                 }
 
-                if (clips != null)
+                if (clip != null)
                 {
-                    audioSource.PlayOneShot(clips, 0.4f);
+                    audioSource.PlayOneShot(clip, 0.4f);
                 }
             }
         }
@@ -166,16 +160,16 @@ public class PlayerMovement : MonoBehaviour
         {
             PlaySound();
 
-            float getTime = BaseRate;
+            float stepInterval = BaseRate;
 
             if(isMoving)
             {
                 // isMoving is always true at this point, so with the defaults the interval is 0.5
                 // × 0.65 = 0.325 s.
-                getTime *= 0.65f;
+                stepInterval *= 0.65f;
             }
 
-            cooldown = getTime;
+            cooldown = stepInterval;
         }
     }
 
