@@ -227,10 +227,8 @@ public class GrabLowWeightItems : MonoBehaviour
     {
         if (rb)
         {
-            float mouseX = mouseXInput;
-            float mouseY = mouseYInput;
-            Vector3 rotationY = cam.transform.up * -mouseX * RotateSpeed;
-            Vector3 rotationX = cam.transform.right * mouseY * RotateSpeed;
+            Vector3 rotationY = cam.transform.up * -mouseXInput * RotateSpeed;
+            Vector3 rotationX = cam.transform.right * mouseYInput * RotateSpeed;
             // VelocityChange ignores mass, so mouse rotation feels the same for every weight.
             rb.AddTorque(rotationY + rotationX, ForceMode.VelocityChange);
         }
@@ -243,18 +241,18 @@ public class GrabLowWeightItems : MonoBehaviour
     {
         if (interact.tryRaycast(out RaycastHit hit))
         {
-            if (hit.transform.TryGetComponent<ItemsStats>(out var ItemsStats))
+            if (hit.transform.TryGetComponent<ItemsStats>(out var itemsStats))
             {
-                Rigidbody rb = ItemsStats.GetComponent<Rigidbody>();
+                Rigidbody rb = itemsStats.GetComponent<Rigidbody>();
                 rb.transform.SetParent(handpoint, true);
                 rb.interpolation = RigidbodyInterpolation.None;
                 rb.gameObject.layer = LayerMask.NameToLayer("HeldItem");
                 rb.isKinematic = true;
                 // Offset is in hand space, and the local Rotation set last overrides the world
                 // rotation.
-                rb.transform.position = handpoint.position + handpoint.TransformDirection(ItemsStats.Offset);
+                rb.transform.position = handpoint.position + handpoint.TransformDirection(itemsStats.Offset);
                 rb.transform.rotation = handpoint.rotation;
-                rb.transform.localRotation = Quaternion.Euler(ItemsStats.Rotation);
+                rb.transform.localRotation = Quaternion.Euler(itemsStats.Rotation);
             }
         }
     }
