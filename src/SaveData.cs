@@ -15,7 +15,7 @@ public class SaveData : MonoBehaviour
         var sw = new StreamWriter(Application.persistentDataPath + "/" + filename + ".json");
         for(int i = 0; i < counts.Count; i++)
         {
-            sw.WriteLine(counts[i].ToString());
+            sw.WriteLine(counts[i]);
         }
         for (int k = 0; k < ints.Count; k++)
         {
@@ -38,9 +38,9 @@ public class SaveData : MonoBehaviour
             {
                 counts.Add(lines[i]);
                 
-                int wallet = int.Parse(lines[i]);
+                int value = int.Parse(lines[i]);
                 // ints is appended to, not rebuilt, so each load adds to earlier values.
-                ints.Add(wallet);
+                ints.Add(value);
             }
         }
     }
